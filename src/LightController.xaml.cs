@@ -1,0 +1,124 @@
+using System;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using System.Net.Http;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using eOffice.Model;
+using eOffice.Helper;
+
+namespace eOffice
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LightController : ContentPage
+    {
+        /// <summary>
+        /// Stays 0 until the first Toggled event has been swallowed or the loaded state is off, so
+        /// setting the switch from the service is not sent back as a user toggle.
+        /// </summary>
+        private int _i = 0;
+        public LightController()
+        {
+            InitializeComponent();
+            Switcher.IsVisible = false;
+            LightState();
+        }
+
+        public async void Switcher_Toggled(object sender, ToggledEventArgs e)
+        {
+            // The first toggle after loading "on" comes from LightState setting IsToggled, not the
+            // user, so it is skipped.
+            if (_i == 0)
+            {
+                _i = 1;
+                return;
+            }
+            // The state is fetched again rather than read from the switch, and the PUT flips the
+            // service's appStatus, so the switch and the service can disagree if the fetch fails
+            // and returns an empty model.
+            var tt = await GetLightState();
+            #pragma warning disable CS4014 // Because this call is not awaited, execution of the current method continues before the call is completed
+            // Not awaited; the result of the PUT is ignored and the switch is never reverted on
+            // failure.
+            SetLightState(tt.id, new { id = tt.id, machineStatus = tt.machineStatus, appStatus = tt.appStatus == "on" ? "off" : "on", updateTime = DateTime.Now });
+            #pragma warning restore CS4014 // Because this call is not awaited, execution of the current method continues before the call is completed
+        }
+        public void LightState()
+        {
+            #pragma warning disable CS4014 // Because this call is not awaited, execution of the current method continues before the call is completed
+            // Runs off the constructor so the page shows "Loading..." while the request is in
+            // flight.
+            Task.Run(async () =>
+            {
+                var light = await GetLightState();
+                Switcher.IsVisible = true;
+                lblLoading.IsVisible = false;
+                if (light.appStatus == "on")
+                {
+                    Switcher.IsToggled = true;
+                }
+                else
+                {
+                    // Nothing will set IsToggled here, so no programmatic Toggled event is coming
+                    // to skip.
+                    _i = 1;
+                }
+            });
+            #pragma warning restore CS4014 // Because this call is not awaited, execution of the current method continues before the call is completed
+        }
+
+        /// <summary>
+        /// Never throws; any failure yields a default LightModel.
+        /// </summary>
+        public async Task<LightModel> GetLightState()
+        {
+            try
+            {
+                var callApi = new CallApi();
+                var res = await callApi.Client.GetAsync("Light");
+                if (!res.IsSuccessStatusCode)
+                {
+                    return new LightModel();
+                }
+                var content = res.Content.ReadAsStringAsync().Result;
+                var a = JsonConvert.DeserializeObject<ReturnObj>(content);
+                if (a.IsSearchMsg)
+                {
+                    return new LightModel();
+                }
+                return ((dynamic)a.ApiData).ToObject<LightModel>();
+            }
+            catch (Exception)
+            {
+                return new LightModel();
+            }
+        }
+        /// <summary>
+        /// Returns false on a non-success status, an IsSearchMsg reply or any exception.
+        /// </summary>
+        public static async Task<bool> SetLightState(int id, object obj)
+        {
+            try
+            {
+                var callApi = new CallApi();
+                var res = await callApi.Client.PutAsJsonAsync("Light/" + id, obj);
+                if (!res.IsSuccessStatusCode)
+                {
+                    return false;
+                }
+                var content = res.Content.ReadAsStringAsync().Result;
+                var a = JsonConvert.DeserializeObject<ReturnObj>(content);
+                if (a.IsSearchMsg)
+                {
+                    return false;
+                }
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+    }
+}
