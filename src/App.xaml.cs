@@ -7,6 +7,11 @@ namespace eOffice
 {
     public partial class App : Application
     {
+        /// <summary>
+        /// The desk service; Movement appends its query to it.
+        /// </summary>
+        public static string URL => Helper.CallApi.ServerAddress("http://203.0.113.10:7778/api");
+
         public App()
         {
             // Must run before the SessionId check below, so a stored session decides which page
@@ -16,7 +21,7 @@ namespace eOffice
             // A non-zero SessionId counts as signed in; zero opens the login form.
             if (Model.ThresholdValue.SessionId != 0)
             {
-
+                Model.ThresholdValue.StateLoader = 1;
                 MainPage = new NavigationPage(new MainPage());
             }
             else

@@ -1,4 +1,3 @@
-using eOffice.Common;
 using eOffice.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -8,6 +7,9 @@ namespace eOffice
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CommonFooter : ContentView
     {
+        /// <summary>
+        /// This footer is the last child of the Movement page's layout.
+        /// </summary>
         public CommonFooter()
         {
           

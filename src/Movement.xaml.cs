@@ -9,6 +9,15 @@ namespace eOffice
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Movement : ContentPage
     {
+        private Label FourthMovementLeft1, FourthMovementLeft2, FourthMovementMiddle, FourthMovementRight1, FourthMovementRight2;
+        private Label SixthMovementLeft1, SixthMovementLeft2, SixthMovementMiddle, SixthMovementRight1, SixthMovementRight2;
+        private Label NinethMovementLeft1, NinethMovementLeft2, NinethMovementMiddle, NinethMovementRight1, NinethMovementRight2;
+        private StackLayout FourthFloorMovementLayouts, SixthFloorMovementLayouts, NinthFloorMovementLayouts;
+        private int _floorbtn;
+        private CabinDetails _cabin;
+        private string _link;
+        private string _twitterUser;
+
         /// <summary>
         /// The page opens on the 4th floor, matching that floor's layout being the only one created
         /// visible.
