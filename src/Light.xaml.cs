@@ -75,7 +75,7 @@ namespace eOffice
                 // becomes "23°C".
                 ThresholdValue.CurrTemperature = obj.currentTemperature == null ? ThresholdValue.CurrTemperature : obj.currentTemperature + "°C";
                 ThresholdValue.TempDate = Convert.ToDateTime(obj.temperatureCurrentTime);
-                ThresholdValue.AcStatus = obj.acStatus != "on" ? true : false;
+                ThresholdValue.AcStatus = obj.acStatus == "on" ? true : false;
                 // Caches the new state, which is the opposite of the appStatus read. This matches
                 // what the constructor shows next time the page opens.
                 ThresholdValue.LightState = obj.appStatus != "on" ? true : false;

@@ -62,8 +62,8 @@ namespace eOffice
                 var _callApi = new CallApi("http://203.0.113.11:7778/api/", "APIKey", "UMSApi_Version_1.0");
                 var request = new
                 {
-                    proUserName = password ?? "",
-                    proPassword = userId.ToLower(),
+                    proUserName = userId.ToLower(),
+                    proPassword = password ?? "",
                     SysId = "008",
                     SourceIP=GetLocalIpAddress()??""
                 };

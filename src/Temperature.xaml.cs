@@ -200,7 +200,7 @@ namespace eOffice
                     // The new AC state is the inverse of the pre-toggle reading, because the
                     // fetched model still describes the state before the PUT succeeded.
                     ThresholdValue.AcStatus = commonModel.acStatus != "on" ? true : false;
-                    ThresholdValue.LightState = commonModel.appStatus != "on" ? true : false;
+                    ThresholdValue.LightState = commonModel.appStatus == "on" ? true : false;
                     App.SetThreshold();
 
                     // The label is derived from the pre-toggle state: AC reported "on" was just

@@ -45,9 +45,26 @@ namespace eOffice.Tests
             Start();
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Launcher.Stop();
+        }
+
+        /// <summary>
+        /// A stored session, unknown to the services, with a recent reading opens the main menu;
+        /// the Temperature page it goes on to is left.
+        /// </summary>
+        protected void StartSignedIn()
+        {
+            Install();
+            Start();
+            ThresholdValue.SessionId = 42;
+            ThresholdValue.TempDate = DateTime.Now;
+            App.SetThreshold();
+            Restart();
+            WaitFor<Temperature>();
+            Back();
+            WaitFor<MainPage>();
         }
 
         static void ForgetMemory()
@@ -88,6 +105,11 @@ namespace eOffice.Tests
         {
             var image = root.FindByName<Image>(name);
             image.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(image);
+        }
+
+        protected static void Type(Page page, string entryName, string text)
+        {
+            page.FindByName<Entry>(entryName).Text = text;
         }
 
         protected static void Back()

@@ -150,20 +150,5 @@ namespace eOffice.Tests
                 image => Assert.Same(Application.Current.Resources["IotLogo"], image.Style));
             Assert.Contains(All<Label>(footer), label => label.Text.StartsWith("©2018"));
         }
-
-        /// <summary>
-        /// A stored session opens the main menu; the Temperature page it goes on to is left.
-        /// </summary>
-        void StartSignedIn()
-        {
-            Install();
-            Start();
-            ThresholdValue.SessionId = 42;
-            App.SetThreshold();
-            Restart();
-            WaitFor<Temperature>();
-            Back();
-            WaitFor<MainPage>();
-        }
     }
 }
