@@ -41,7 +41,7 @@ while ((line = Console.ReadLine()) != null)
             }
             break;
         case "back":
-            navigation.PopAsync();
+            await navigation.PopAsync();
             break;
     }
     // Time for the office services to answer.

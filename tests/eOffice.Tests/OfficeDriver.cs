@@ -37,6 +37,7 @@ namespace eOffice.Tests
                     { floor: '6', positionId: 10, link: 'plusaz4feature', twitter_user: 'eve' }]")
             }.ToString());
             office = OfficeServer.Build(new[] { "--urls", "http://127.0.0.1:0", "--data", data, "--Logging:LogLevel:Default", "Warning" });
+            File.Delete(data);
             office.Start();
             Server = office.Urls.Single();
             Environment.SetEnvironmentVariable("EOFFICE_SERVER", Server);
