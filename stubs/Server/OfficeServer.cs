@@ -18,6 +18,10 @@ public static class OfficeServer
     // a session ended or a password changed.
     const int UnknownUser = 701, Done = 702, WrongPassword = 703, UnknownSession = 704;
 
+    // Keeps the invisible separator of an available desk as it is, since the app drops every
+    // backslash of the reply.
+    static readonly JsonSerializerOptions Relaxed = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
     public static void Main(string[] args)
     {
         Build(args).Run();
@@ -127,9 +131,8 @@ public static class OfficeServer
                 return Results.NotFound();
             }
             // The desk is a JSON object sent inside a JSON string, as the app expects.
-            var relaxed = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-            var text = JsonSerializer.Serialize(new { desk.link, desk.twitter_user }, relaxed);
-            return Results.Text(JsonSerializer.Serialize(text, relaxed), "application/json");
+            var text = JsonSerializer.Serialize(new { desk.link, desk.twitter_user }, Relaxed);
+            return Results.Text(JsonSerializer.Serialize(text, Relaxed), "application/json");
         });
         return app;
     }
