@@ -56,7 +56,8 @@ namespace eOffice
 				* Navegação para a página principal, para quando o aplicativo é iniciado segunda vez pra frente,
 				* poder ir direto à mesma.
 				*/
-				Task.Run(async () =>
+				// Queued on the main thread, so the push comes once this page is in its NavigationPage.
+				Device.BeginInvokeOnMainThread(async () =>
 				{
 					await Navigation.PushAsync(new Temperature());
 				});

@@ -50,12 +50,11 @@ namespace Xamarin.Forms
         {
             internal readonly CancellationTokenSource Stopping = new CancellationTokenSource();
 
-            public bool IsInvokeRequired => false;
+            public bool IsInvokeRequired => !MainThread.Instance.IsCurrent;
             public string RuntimePlatform => Device.Android;
             public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
-            // There is no UI loop: the main thread's work runs on the calling thread.
-            public void BeginInvokeOnMainThread(Action action) => action();
+            public void BeginInvokeOnMainThread(Action action) => MainThread.Instance.Post(_ => action(), null);
 
             public void StartTimer(TimeSpan interval, Func<bool> callback)
             {
@@ -66,7 +65,7 @@ namespace Xamarin.Forms
                     {
                         await Task.Delay(interval, stopping);
                     }
-                    while (callback());
+                    while (MainThread.Instance.Run(callback));
                 }, stopping);
             }
 

@@ -1,6 +1,7 @@
-// Stand-in for the device's launcher: it creates the activity marked MainLauncher, calls its
-// OnCreate and starts the Forms application; stopping sends the application to sleep and ends
-// its timers, and clearing the data removes what the application stored.
+// Stand-in for the device's launcher: on the main thread it creates the activity marked
+// MainLauncher, calls its OnCreate and starts the Forms application; stopping ends its timers and
+// sends the application to sleep there, and clearing the data removes what the application
+// stored. A user's touches are run on the main thread too.
 using System;
 using System.IO;
 using System.Linq;
@@ -13,16 +14,34 @@ namespace Android.App
         public static Activity Start(Assembly appAssembly)
         {
             var type = appAssembly.GetTypes().Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-            var activity = (Activity)Activator.CreateInstance(type);
-            activity.PerformCreate(null);
-            Xamarin.Forms.Application.Current.SendStart();
-            return activity;
+            return MainThread.Instance.Run(() =>
+            {
+                var activity = (Activity)Activator.CreateInstance(type);
+                activity.PerformCreate(null);
+                Xamarin.Forms.Application.Current.SendStart();
+                return activity;
+            });
         }
 
         public static void Stop()
         {
-            Xamarin.Forms.Forms.StopTimers();
-            Xamarin.Forms.Application.Current.SendSleep();
+            OnMainThread(() =>
+            {
+                Xamarin.Forms.Forms.StopTimers();
+                Xamarin.Forms.Application.Current.SendSleep();
+            });
+        }
+
+        /// <summary>
+        /// Runs the action on the main thread and waits for it.
+        /// </summary>
+        public static void OnMainThread(Action action)
+        {
+            MainThread.Instance.Run(() =>
+            {
+                action();
+                return true;
+            });
         }
 
         public static void ClearData()

@@ -1,6 +1,7 @@
 // Stand-in for the device: it plays the launcher for eOffice.Droid, prints the page that opens
 // (LoginForm, or MainPage for a stored session), then takes a user's touches from standard input,
-// one a line, and shows the page after each, until the input ends; then it stops the app.
+// one a line, and shows the page after each, until the input ends; then it stops the app. Touches
+// are run, and pages read, on the app's main thread.
 //   type NAME TEXT   types TEXT into the entry NAME
 //   tap TEXT         taps the button showing TEXT, or the image or switch named TEXT
 //   back             goes back a page
@@ -17,7 +18,16 @@ Console.WriteLine(navigation.RootPage.GetType().Name);
 string line;
 while ((line = Console.ReadLine()) != null)
 {
-    var words = line.Trim().Split(' ', 3);
+    Launcher.OnMainThread(() => Touch(navigation, line.Trim()));
+    // Time for the office services to answer.
+    Thread.Sleep(1500);
+    Launcher.OnMainThread(() => Show(navigation.CurrentPage));
+}
+Launcher.Stop();
+
+static void Touch(NavigationPage navigation, string line)
+{
+    var words = line.Split(' ', 3);
     var page = navigation.CurrentPage;
     switch (words[0])
     {
@@ -25,7 +35,7 @@ while ((line = Console.ReadLine()) != null)
             page.FindByName<Entry>(words[1]).Text = words.Length > 2 ? words[2] : "";
             break;
         case "tap":
-            var text = line.Trim().Substring(4);
+            var text = line.Substring(4);
             var button = Views(page).OfType<Button>().FirstOrDefault(b => b.Text?.Replace('\n', ' ') == text);
             if (button != null)
             {
@@ -41,14 +51,10 @@ while ((line = Console.ReadLine()) != null)
             }
             break;
         case "back":
-            await navigation.PopAsync();
+            navigation.PopAsync();
             break;
     }
-    // Time for the office services to answer.
-    Thread.Sleep(1500);
-    Show(navigation.CurrentPage);
 }
-Launcher.Stop();
 
 static void Show(Page page)
 {

@@ -96,25 +96,28 @@ namespace eOffice.Tests
             return elements.OfType<T>();
         }
 
+        // A user's touches, like the app's own work, run on the main thread.
         protected static void Tap(Element root, string buttonText)
         {
-            All<Button>(root).First(b => b.Text == buttonText).SendClicked();
+            Launcher.OnMainThread(() => All<Button>(root).First(b => b.Text == buttonText).SendClicked());
         }
 
         protected static void TapImage(Page root, string name)
         {
             var image = root.FindByName<Image>(name);
-            image.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(image);
+            Launcher.OnMainThread(() => image.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(image));
         }
 
         protected static void Type(Page page, string entryName, string text)
         {
-            page.FindByName<Entry>(entryName).Text = text;
+            Launcher.OnMainThread(() => page.FindByName<Entry>(entryName).Text = text);
         }
 
         protected static void Back()
         {
-            ((NavigationPage)Application.Current.MainPage).PopAsync().Wait();
+            var page = CurrentPage;
+            Launcher.OnMainThread(() => ((NavigationPage)Application.Current.MainPage).PopAsync());
+            WaitUntil(() => CurrentPage != page);
         }
     }
 }

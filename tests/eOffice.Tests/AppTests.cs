@@ -107,23 +107,21 @@ namespace eOffice.Tests
             Tap(CurrentPage, "Configuration");
             Tap(WaitFor<Config>(), "Temperature\nThreshold");
             var page = WaitFor<ConfigurationManager>();
-            var low = page.FindByName<Entry>("lowestThreshold");
-            var high = page.FindByName<Entry>("highestThreshold");
             var message = page.FindByName<Label>("configLabel");
-            Assert.Equal("20", low.Text);
-            Assert.Equal("30", high.Text);
+            Assert.Equal("20", page.FindByName<Entry>("lowestThreshold").Text);
+            Assert.Equal("30", page.FindByName<Entry>("highestThreshold").Text);
 
-            low.Text = "18";
-            high.Text = "18";
+            Type(page, "lowestThreshold", "18");
+            Type(page, "highestThreshold", "18");
             Tap(page, "Save");
             Assert.Equal("Lowest & Highest Threshold set successfully!!!", message.Text);
 
-            low.Text = "25";
-            high.Text = "19";
+            Type(page, "lowestThreshold", "25");
+            Type(page, "highestThreshold", "19");
             Tap(page, "Save");
             Assert.Equal("Lowest Threshold can't be greater than Highest Threshold!!!", message.Text);
 
-            low.Text = "warm";
+            Type(page, "lowestThreshold", "warm");
             Tap(page, "Save");
             Assert.Equal("Plese Put Valid Data!!!", message.Text);
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
+using Android.App;
 using eOffice.Model;
 using Xamarin.Forms;
 using Xunit;
@@ -116,13 +117,13 @@ namespace eOffice.Tests
             StartOffice();
             StartSignedIn();
             // No page of the app opens it.
-            var page = new LightController();
-            CurrentPage.Navigation.PushAsync(page).Wait();
+            LightController page = null;
+            Launcher.OnMainThread(() => CurrentPage.Navigation.PushAsync(page = new LightController()));
             var switcher = page.FindByName<Switch>("Switcher");
 
             WaitUntil(() => switcher.IsToggled && switcher.IsVisible);
             Assert.Equal("on", Holds("Light", "appStatus"));
-            switcher.IsToggled = false;
+            Launcher.OnMainThread(() => switcher.IsToggled = false);
             WaitUntil(() => Holds("Light", "appStatus") == "off");
         }
 
