@@ -117,8 +117,8 @@ namespace eOffice.Tests
             StartOffice();
             StartSignedIn();
             // No page of the app opens it.
-            LightController page = null;
-            Launcher.OnMainThread(() => CurrentPage.Navigation.PushAsync(page = new LightController()));
+            Launcher.OnMainThread(() => CurrentPage.Navigation.PushAsync(new LightController()));
+            var page = WaitFor<LightController>();
             var switcher = page.FindByName<Switch>("Switcher");
 
             WaitUntil(() => switcher.IsToggled && switcher.IsVisible);
