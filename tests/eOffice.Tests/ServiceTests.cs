@@ -135,7 +135,7 @@ namespace eOffice.Tests
             Tap(CurrentPage, "Movement");
             var page = WaitFor<Movement>();
 
-            WaitUntil(() => Tile(page, "4th Floor Right-2") != "Loading" && Tile(page, "4th Floor Middle") != "Loading");
+            WaitUntil(() => new[] { "Left-1", "Left-2", "Middle", "Right-1", "Right-2" }.All(desk => Tile(page, "4th Floor " + desk) != "Loading"));
             Assert.Equal("Booking", Tile(page, "4th Floor Left-1"));
             Assert.Equal("Remote", Tile(page, "4th Floor Left-2"));
             Assert.Equal("Available", Tile(page, "4th Floor Middle"));
