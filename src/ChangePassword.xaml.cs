@@ -27,7 +27,7 @@ namespace eOffice
             {
                 await Navigation.PushAsync(new LoginForm());
             }
-            if (string.IsNullOrEmpty(this.OldPass.Text))
+            else if (string.IsNullOrEmpty(this.OldPass.Text))
             {
                 this.ChangePassLabel.Text = "Please put old password correctly";
             }

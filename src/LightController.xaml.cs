@@ -34,22 +34,25 @@ namespace eOffice
                 _i = 1;
                 return;
             }
-            // The state is fetched again rather than read from the switch, and the PUT flips the
-            // service's appStatus, so the switch and the service can disagree if the fetch fails
-            // and returns an empty model.
+            // The light is fetched again for its id and machineStatus; the PUT sends the state the
+            // switch was set to. A failed fetch returns an empty model with no light (id 0) to set.
             var tt = await GetLightState();
+            if (tt.id == 0)
+            {
+                return;
+            }
             #pragma warning disable CS4014 // Because this call is not awaited, execution of the current method continues before the call is completed
             // Not awaited; the result of the PUT is ignored and the switch is never reverted on
             // failure.
-            SetLightState(tt.id, new { id = tt.id, machineStatus = tt.machineStatus, appStatus = tt.appStatus == "on" ? "off" : "on", updateTime = DateTime.Now });
+            SetLightState(tt.id, new { id = tt.id, machineStatus = tt.machineStatus, appStatus = e.Value ? "on" : "off", updateTime = DateTime.Now });
             #pragma warning restore CS4014 // Because this call is not awaited, execution of the current method continues before the call is completed
         }
         public void LightState()
         {
             #pragma warning disable CS4014 // Because this call is not awaited, execution of the current method continues before the call is completed
-            // Runs off the constructor so the page shows "Loading..." while the request is in
-            // flight.
-            Task.Run(async () =>
+            // Queued on the main thread after the constructor, so the page shows "Loading..." while
+            // the request is in flight and the views are changed on the main thread.
+            Device.BeginInvokeOnMainThread(async () =>
             {
                 var light = await GetLightState();
                 Switcher.IsVisible = true;

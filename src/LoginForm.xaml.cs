@@ -37,6 +37,7 @@ namespace eOffice
                     relativeContainer.IsVisible = false;
                     RunningIndicator.IsRunning = false;
                     await Navigation.PushAsync(new MainPage());
+                    return;
                 }
                 string retData = await GetAuthorizationInfo(Password.Text.Trim(), UserId.Text.Trim());
                 if (retData == "ok")

@@ -17,6 +17,8 @@ namespace eOffice
         private CabinDetails _cabin;
         private string _link;
         private string _twitterUser;
+        // One client for every tile request, so each request does not open connections of its own.
+        private static readonly HttpClient _httpClient = new HttpClient();
 
         /// <summary>
         /// The page opens on the 4th floor, matching that floor's layout being the only one created
@@ -214,7 +216,7 @@ namespace eOffice
 
         /// <summary>
         /// Any value other than "4" or "6" selects the 9th floor. _floorbtn is set before the
-        /// requests start because each response reads it to pick the tiles to update.
+        /// requests start because each request reads it to pick the tiles its response updates.
         /// </summary>
         public void Checkvalue(string floor)
         {
@@ -277,17 +279,25 @@ namespace eOffice
         }
 
         /// <summary>
-        /// async void, so callers do not wait for it. A response is applied to whichever floor
-        /// _floorbtn names when it arrives, not the floor that was selected when it was requested.
-        /// If the status code is not a success, nothing is updated and the tile keeps its current
-        /// text.
+        /// async void, so callers do not wait for it. A response is applied to the floor that
+        /// _floorbtn named when it was requested, even if another floor has been chosen since.
+        /// If the request fails or the status code is not a success, nothing is updated and the
+        /// tile keeps its current text.
         /// </summary>
         public async void GetCabinNumbers(string floor, int positionId)
         {
+            int floorbtn = _floorbtn;
             string Link = App.URL + "/GetDesk?floor=" + floor + "&positionid=" + positionId;
-            HttpClient httpClient = new HttpClient();
-
-            HttpResponseMessage response = await httpClient.GetAsync(Link);
+            HttpResponseMessage response;
+            try
+            {
+                response = await _httpClient.GetAsync(Link);
+            }
+            catch (Exception)
+            {
+                // Offline, unreachable or timed out: as async void, a throw here would end the app.
+                return;
+            }
             if (response.IsSuccessStatusCode)
             {
                 string content = await response.Content.ReadAsStringAsync();
@@ -303,9 +313,9 @@ namespace eOffice
                 _link = _cabin.link;
                 _twitterUser = _cabin.twitter_user;
 
-                // If _floorbtn is 4, 6 or 9 but positionId is outside that floor's range, the
+                // If floorbtn is 4, 6 or 9 but positionId is outside that floor's range, the
                 // default case updates the floor's Right-2 tile.
-                if (_floorbtn == 4)
+                if (floorbtn == 4)
                 {
                     // The branches are tested in order, so a "plusaz4feature" link shows Booking
                     // even when twitter_user would otherwise mean Remote.
@@ -417,7 +427,7 @@ namespace eOffice
                         }
                     }
                 }
-                else if (_floorbtn == 6)
+                else if (floorbtn == 6)
                 {
                     // These branches mirror the 4th-floor logic, using position ids 6 to 10.
                     if (_link == "plusaz4feature")
@@ -525,7 +535,7 @@ namespace eOffice
                         }
                     }
                 }
-                else if (_floorbtn == 9)
+                else if (floorbtn == 9)
                 {
                     // These branches mirror the 4th-floor logic, using position ids 11 to 15.
                     if (_link == "plusaz4feature")

@@ -139,12 +139,15 @@ namespace eOffice
                     var commonModel = await GetTemperature();
 
                     Device.BeginInvokeOnMainThread(() => {
+                        // A failed fetch gives an empty model with no reading time; the cached
+                        // reading, its time and the AC state are kept as they are.
+                        if (commonModel.temperatureCurrentTime == default(DateTime))
+                        {
+                            return;
+                        }
                         // A null temperature keeps the previous reading rather than blanking the
                         // label; otherwise the value gets a "°C" suffix, e.g. 24 becomes "24°C".
                         ThresholdValue.CurrTemperature = commonModel.currentTemperature == null ? ThresholdValue.CurrTemperature : commonModel.currentTemperature + "°C";
-                        // After a failed fetch, GetTemperature returns an empty model, so this
-                        // converts whatever temperatureCurrentTime holds then; any exception here
-                        // is not caught inside this callback.
                         ThresholdValue.TempDate = Convert.ToDateTime(commonModel.temperatureCurrentTime);
                         ThresholdValue.LightState = commonModel.appStatus == "on" ? true : false;
                         ThresholdValue.IsLightDeviceOn = DateTime.Now.AddHours(-1) > Convert.ToDateTime(commonModel.temperatureCurrentTime) ? false : true;

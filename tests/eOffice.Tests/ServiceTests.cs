@@ -31,6 +31,15 @@ namespace eOffice.Tests
             Assert.NotEqual(0, ThresholdValue.SessionId);
             Assert.Equal("Alice", ThresholdValue.UserId);
             Assert.Equal(ThresholdValue.SessionId, Convert.ToInt64(Application.Current.Properties["SessionId"]));
+
+            // Back at the form with a session, Login only goes on to the main menu.
+            var session = ThresholdValue.SessionId;
+            Back();
+            Tap(login, "Login");
+            WaitFor<MainPage>();
+            Thread.Sleep(500);
+            Assert.Equal(2, CurrentPage.Navigation.NavigationStack.Count);
+            Assert.Equal(session, ThresholdValue.SessionId);
         }
 
         [Fact]
@@ -64,6 +73,7 @@ namespace eOffice.Tests
             StartSignedIn();
             Tap(CurrentPage, "Temperature");
             var page = WaitFor<Temperature>();
+            var opened = DateTime.Now;
             var button = page.FindByName<Button>("btnSixthGym");
             Assert.Equal("Turn on AC", button.Text);
 
@@ -76,6 +86,14 @@ namespace eOffice.Tests
             Tap(page, "Turn Off AC");
             WaitUntil(() => button.Text == "Turn On AC");
             Assert.Equal("off", Holds("temperature/templightac", "acStatus"));
+
+            // The refresh 20 seconds after the page opened fails: the reading shown stays.
+            var date = page.FindByName<Label>("lblDate").Text;
+            Environment.SetEnvironmentVariable("EOFFICE_SERVER", "http://127.0.0.1:9");
+            Thread.Sleep(opened.AddSeconds(21) - DateTime.Now);
+            Assert.Equal(date, page.FindByName<Label>("lblDate").Text);
+            Assert.Equal("Turn On AC", button.Text);
+            Assert.True(button.IsEnabled);
 
             StartOffice(DateTime.Now.AddHours(-2));
             Tap(page, "Turn On AC");
@@ -117,14 +135,27 @@ namespace eOffice.Tests
             StartOffice();
             StartSignedIn();
             // No page of the app opens it.
-            Launcher.OnMainThread(() => CurrentPage.Navigation.PushAsync(new LightController()));
+            var offMainThread = false;
+            Launcher.OnMainThread(() =>
+            {
+                var controller = new LightController();
+                controller.FindByName<Switch>("Switcher").PropertyChanged += (s, e) => offMainThread |= Device.IsInvokeRequired;
+                CurrentPage.Navigation.PushAsync(controller);
+            });
             var page = WaitFor<LightController>();
             var switcher = page.FindByName<Switch>("Switcher");
 
             WaitUntil(() => switcher.IsToggled && switcher.IsVisible);
+            Assert.False(offMainThread);
             Assert.Equal("on", Holds("Light", "appStatus"));
             Launcher.OnMainThread(() => switcher.IsToggled = false);
             WaitUntil(() => Holds("Light", "appStatus") == "off");
+
+            // Switched on elsewhere (the services start anew with it on), then on here: it stays on.
+            StartOffice();
+            Launcher.OnMainThread(() => switcher.IsToggled = true);
+            Thread.Sleep(500);
+            Assert.Equal("on", Holds("Light", "appStatus"));
         }
 
         [Fact]
@@ -143,9 +174,21 @@ namespace eOffice.Tests
             Assert.Equal("\"{\\\"link\\\":\\\"desk\\\",\\\"twitter_user\\\":\\\"dan\\\"}\"", Tile(page, "4th Floor Right-2"));
             Assert.Single(All<CommonFooter>(page));
 
-            Tap(page, "6th");
+            // The 6th floor chosen while the 4th loads again: each reply goes to its own floor.
+            Launcher.OnMainThread(() =>
+            {
+                Tap(page, "4th");
+                Tap(page, "6th");
+            });
             WaitUntil(() => Tile(page, "6th Floor Left-1") == "Available" && Tile(page, "6th Floor Right-2") == "Booking");
+            WaitUntil(() => Tile(page, "4th Floor Left-1") == "Booking" && Tile(page, "4th Floor Right-2").Contains("dan"));
             Assert.Equal("Loading", Tile(page, "6th Floor Middle"));
+
+            // With the desk service out of reach, the tiles keep waiting and the app runs on.
+            Environment.SetEnvironmentVariable("EOFFICE_SERVER", "http://127.0.0.1:9");
+            Tap(page, "9th");
+            Thread.Sleep(500);
+            Assert.Equal("Loading", Tile(page, "9th Floor Left-1"));
         }
 
         [Fact]
