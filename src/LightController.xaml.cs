@@ -49,7 +49,6 @@ namespace eOffice
         }
         public void LightState()
         {
-            #pragma warning disable CS4014 // Because this call is not awaited, execution of the current method continues before the call is completed
             // Queued on the main thread after the constructor, so the page shows "Loading..." while
             // the request is in flight and the views are changed on the main thread.
             Device.BeginInvokeOnMainThread(async () =>
@@ -68,7 +67,6 @@ namespace eOffice
                     _i = 1;
                 }
             });
-            #pragma warning restore CS4014 // Because this call is not awaited, execution of the current method continues before the call is completed
         }
 
         /// <summary>
