@@ -19,7 +19,8 @@ namespace eOffice.Tests
     public abstract class AppDriver : IDisposable
     {
         // Nothing listens there: a call the test does not expect fails at once.
-        protected string Server = "http://127.0.0.1:9";
+        protected const string NoServer = "http://127.0.0.1:9";
+        protected string Server = NoServer;
 
         protected static Page CurrentPage => ((NavigationPage)Application.Current.MainPage).CurrentPage;
 

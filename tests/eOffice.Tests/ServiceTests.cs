@@ -89,7 +89,7 @@ namespace eOffice.Tests
 
             // The refresh 20 seconds after the page opened fails: the reading shown stays.
             var date = page.FindByName<Label>("lblDate").Text;
-            Environment.SetEnvironmentVariable("EOFFICE_SERVER", "http://127.0.0.1:9");
+            Environment.SetEnvironmentVariable("EOFFICE_SERVER", NoServer);
             Thread.Sleep(opened.AddSeconds(21) - DateTime.Now);
             Assert.Equal(date, page.FindByName<Label>("lblDate").Text);
             Assert.Equal("Turn On AC", button.Text);
@@ -185,7 +185,7 @@ namespace eOffice.Tests
             Assert.Equal("Loading", Tile(page, "6th Floor Middle"));
 
             // With the desk service out of reach, the tiles keep waiting and the app runs on.
-            Environment.SetEnvironmentVariable("EOFFICE_SERVER", "http://127.0.0.1:9");
+            Environment.SetEnvironmentVariable("EOFFICE_SERVER", NoServer);
             Tap(page, "9th");
             Thread.Sleep(500);
             Assert.Equal("Loading", Tile(page, "9th Floor Left-1"));
