@@ -4,8 +4,8 @@ namespace eOffice
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
     
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class ConfigurationManager : global::Xamarin.Forms.ContentPage
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ConfigurationManager : ContentPage
     {
         
         public ConfigurationManager()
