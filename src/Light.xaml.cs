@@ -51,7 +51,7 @@ namespace eOffice
             // A reading older than one hour counts as off. For example, at 14:30 a
             // temperatureCurrentTime of 13:20 disables the button, while 13:45 goes on to switch
             // the light.
-            if (DateTime.Now.AddHours(-1) > Convert.ToDateTime(obj.temperatureCurrentTime))
+            if (DateTime.Now.AddHours(-1) > obj.temperatureCurrentTime)
             {
                 LightToggler.Source = "lightoff.png";
                 LightToggler.IsVisible = true;
@@ -74,7 +74,7 @@ namespace eOffice
                 // A null temperature keeps the cached value; otherwise the unit is appended, so 23
                 // becomes "23°C".
                 ThresholdValue.CurrTemperature = obj.currentTemperature == null ? ThresholdValue.CurrTemperature : obj.currentTemperature + "°C";
-                ThresholdValue.TempDate = Convert.ToDateTime(obj.temperatureCurrentTime);
+                ThresholdValue.TempDate = obj.temperatureCurrentTime;
                 ThresholdValue.AcStatus = obj.acStatus == "on" ? true : false;
                 // Caches the new state, which is the opposite of the appStatus read. This matches
                 // what the constructor shows next time the page opens.
@@ -102,14 +102,14 @@ namespace eOffice
                     // ApiData is only mapped when IsSearchMsg is false.
                     if (returnObj.IsSearchMsg == false)
                     {
-                        return (CommonModel)((dynamic)returnObj.ApiData).ToObject<CommonModel>();
+                        return returnObj.ApiData.ToObject<CommonModel>();
                     }
                     return new CommonModel();
                 }
 
                 return new CommonModel();
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return new CommonModel();
             }
@@ -134,7 +134,7 @@ namespace eOffice
 
                 return false;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }

@@ -88,7 +88,7 @@ namespace eOffice
                 {
                     return new LightModel();
                 }
-                return ((dynamic)a.ApiData).ToObject<LightModel>();
+                return a.ApiData.ToObject<LightModel>();
             }
             catch (Exception)
             {

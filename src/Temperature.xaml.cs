@@ -45,7 +45,7 @@ namespace eOffice
                     return new CommonModel();
                 }
 
-                return (CommonModel)dynObj.ApiData.ToObject<CommonModel>();
+                return dynObj.ApiData.ToObject<CommonModel>();
 
             }
             catch (Exception)
@@ -148,9 +148,9 @@ namespace eOffice
                         // A null temperature keeps the previous reading rather than blanking the
                         // label; otherwise the value gets a "°C" suffix, e.g. 24 becomes "24°C".
                         ThresholdValue.CurrTemperature = commonModel.currentTemperature == null ? ThresholdValue.CurrTemperature : commonModel.currentTemperature + "°C";
-                        ThresholdValue.TempDate = Convert.ToDateTime(commonModel.temperatureCurrentTime);
+                        ThresholdValue.TempDate = commonModel.temperatureCurrentTime;
                         ThresholdValue.LightState = commonModel.appStatus == "on" ? true : false;
-                        ThresholdValue.IsLightDeviceOn = DateTime.Now.AddHours(-1) > Convert.ToDateTime(commonModel.temperatureCurrentTime) ? false : true;
+                        ThresholdValue.IsLightDeviceOn = DateTime.Now.AddHours(-1) > commonModel.temperatureCurrentTime ? false : true;
                         ThresholdValue.AcStatus = commonModel.acStatus == "on" ? true : false;
                         App.SetThreshold();
                         Console.WriteLine(commonModel.temperatureCurrentTime);
@@ -186,7 +186,7 @@ namespace eOffice
      
             // Freshness is checked against the reading just fetched rather than the cached one, so
             // a stale device is never sent a toggle.
-            if (DateTime.Now.AddHours(-1) > Convert.ToDateTime(commonModel.temperatureCurrentTime))
+            if (DateTime.Now.AddHours(-1) > commonModel.temperatureCurrentTime)
             {
                 btnSixthGym.IsEnabled = false;
                 btnSixthGym.Text = "Device is off";
@@ -199,7 +199,7 @@ namespace eOffice
                 if (isTurnOn)
                 {
                     ThresholdValue.CurrTemperature = commonModel.currentTemperature == null ? ThresholdValue.CurrTemperature : commonModel.currentTemperature + "°C";
-                    ThresholdValue.TempDate = Convert.ToDateTime(commonModel.temperatureCurrentTime);
+                    ThresholdValue.TempDate = commonModel.temperatureCurrentTime;
                     // The new AC state is the inverse of the pre-toggle reading, because the
                     // fetched model still describes the state before the PUT succeeded.
                     ThresholdValue.AcStatus = commonModel.acStatus != "on" ? true : false;
