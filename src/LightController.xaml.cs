@@ -17,7 +17,7 @@ namespace eOffice
         /// Stays 0 until the first Toggled event has been swallowed or the loaded state is off, so
         /// setting the switch from the service is not sent back as a user toggle.
         /// </summary>
-        private int _i = 0;
+        private int _sendToggles = 0;
         public LightController()
         {
             InitializeComponent();
@@ -29,22 +29,22 @@ namespace eOffice
         {
             // The first toggle after loading "on" comes from LightState setting IsToggled, not the
             // user, so it is skipped.
-            if (_i == 0)
+            if (_sendToggles == 0)
             {
-                _i = 1;
+                _sendToggles = 1;
                 return;
             }
             // The light is fetched again for its id and machineStatus; the PUT sends the state the
             // switch was set to. A failed fetch returns an empty model with no light (id 0) to set.
-            var tt = await GetLightState();
-            if (tt.id == 0)
+            var light = await GetLightState();
+            if (light.id == 0)
             {
                 return;
             }
             #pragma warning disable CS4014 // Because this call is not awaited, execution of the current method continues before the call is completed
             // Not awaited; the result of the PUT is ignored and the switch is never reverted on
             // failure.
-            SetLightState(tt.id, new { id = tt.id, machineStatus = tt.machineStatus, appStatus = e.Value ? "on" : "off", updateTime = DateTime.Now });
+            SetLightState(light.id, new { id = light.id, machineStatus = light.machineStatus, appStatus = e.Value ? "on" : "off", updateTime = DateTime.Now });
             #pragma warning restore CS4014 // Because this call is not awaited, execution of the current method continues before the call is completed
         }
         public void LightState()
@@ -64,7 +64,7 @@ namespace eOffice
                 {
                     // Nothing will set IsToggled here, so no programmatic Toggled event is coming
                     // to skip.
-                    _i = 1;
+                    _sendToggles = 1;
                 }
             });
         }
@@ -83,12 +83,12 @@ namespace eOffice
                     return new LightModel();
                 }
                 var content = res.Content.ReadAsStringAsync().Result;
-                var a = JsonConvert.DeserializeObject<ReturnObj>(content);
-                if (a.IsSearchMsg)
+                var returnObj = JsonConvert.DeserializeObject<ReturnObj>(content);
+                if (returnObj.IsSearchMsg)
                 {
                     return new LightModel();
                 }
-                return a.ApiData.ToObject<LightModel>();
+                return returnObj.ApiData.ToObject<LightModel>();
             }
             catch (Exception)
             {
@@ -109,8 +109,8 @@ namespace eOffice
                     return false;
                 }
                 var content = res.Content.ReadAsStringAsync().Result;
-                var a = JsonConvert.DeserializeObject<ReturnObj>(content);
-                if (a.IsSearchMsg)
+                var returnObj = JsonConvert.DeserializeObject<ReturnObj>(content);
+                if (returnObj.IsSearchMsg)
                 {
                     return false;
                 }

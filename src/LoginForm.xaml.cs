@@ -60,7 +60,7 @@ namespace eOffice
         {
             try
             {
-                var _callApi = new CallApi("http://203.0.113.11:7778/api/", "APIKey", "UMSApi_Version_1.0");
+                var callApi = new CallApi("http://203.0.113.11:7778/api/", "APIKey", "UMSApi_Version_1.0");
                 var request = new
                 {
                     proUserName = userId.ToLower(),
@@ -68,7 +68,7 @@ namespace eOffice
                     SysId = "008",
                     SourceIP=GetLocalIpAddress()??""
                 };
-                HttpResponseMessage response = await _callApi.Client.PostAsJsonAsync("Auth", request);
+                HttpResponseMessage response = await callApi.Client.PostAsJsonAsync("Auth", request);
 
                 if (!response.IsSuccessStatusCode)
                     return "Request Level Error!!!";

@@ -287,11 +287,11 @@ namespace eOffice
         public async void GetCabinNumbers(string floor, int positionId)
         {
             int floorbtn = _floorbtn;
-            string Link = App.URL + "/GetDesk?floor=" + floor + "&positionid=" + positionId;
+            string url = App.URL + "/GetDesk?floor=" + floor + "&positionid=" + positionId;
             HttpResponseMessage response;
             try
             {
-                response = await _httpClient.GetAsync(Link);
+                response = await _httpClient.GetAsync(url);
             }
             catch (Exception)
             {

@@ -36,16 +36,16 @@ namespace eOffice
                 // The body is read by blocking on Result; any failure here or in parsing is
                 // swallowed below and yields an empty model.
                 var result = response.Content.ReadAsStringAsync().Result;
-                var dynObj = JsonConvert.DeserializeObject<ReturnObj>(result);
+                var returnObj = JsonConvert.DeserializeObject<ReturnObj>(result);
 
                 // IsSearchMsg marks a reply without usable data, treated the same as an HTTP
                 // failure.
-                if (dynObj.IsSearchMsg)
+                if (returnObj.IsSearchMsg)
                 {
                     return new CommonModel();
                 }
 
-                return dynObj.ApiData.ToObject<CommonModel>();
+                return returnObj.ApiData.ToObject<CommonModel>();
 
             }
             catch (Exception)
@@ -72,9 +72,9 @@ namespace eOffice
 
 
                 var result = response.Content.ReadAsStringAsync().Result;
-                var dynObj = JsonConvert.DeserializeObject<ReturnObj>(result);
+                var returnObj = JsonConvert.DeserializeObject<ReturnObj>(result);
 
-                if (dynObj.IsSearchMsg)
+                if (returnObj.IsSearchMsg)
                 {
                     return false;
                 }
